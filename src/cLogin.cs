@@ -66,7 +66,7 @@ namespace JobSeekerMatching
             System.Data.SqlClient.SqlCommand sqlCommand = null;
             System.Data.SqlClient.SqlDataReader dr = null;
             string sMsg = null;
-            bitCommon.Common bitC = null;
+            Common bitC = null;
 
             ErrorMessage = "";
             CompanyName = "";
@@ -74,7 +74,7 @@ namespace JobSeekerMatching
 
             try
             {
-                bitC = new bitCommon.Common();
+                bitC = new Common();
                 string sConnect = bitC.getSqlConnectingString();
                 if (sConnect.Equals(""))
                 {
@@ -117,7 +117,7 @@ namespace JobSeekerMatching
                     iret = 0;
                 }
                 else if (iReturnCode != -1) {
-                    iret = -1;
+                    iret = iReturnCode;
                 }
                 else {
                     CompanyName = "";
