@@ -60,7 +60,7 @@ sealed class Session(TcpClient client, string mariaDbHost, uint mariaDbPort)
                 if (!keepOpen) break;
             }
         }
-        catch (IOException) { }
+        catch (Exception ex) when (ex is IOException or SocketException) { }
         finally
         {
             db?.Dispose();
@@ -180,7 +180,7 @@ sealed class Session(TcpClient client, string mariaDbHost, uint mariaDbPort)
             body.Done(0xFE, 0x0000);
             body.CopyTo(reply);
         }
-        catch (Exception ex) when (ex is MySqlException or NotSupportedException or InvalidOperationException)
+        catch (Exception ex)
         {
             reply.Error(50000, 16, ex.Message, procName);
             reply.Done(0xFE, 0x0002);
