@@ -9,14 +9,12 @@ namespace JobSeekerMatching
     public partial class dialog_calender : System.Web.UI.Page
     {
         /// <summary>
-        /// The text box is reset on every request, including postbacks, before the script that
-        /// reads it is attached.
+        /// The text box is reset on every request, including postbacks; the script that reads it
+        /// is registered only once a day has been chosen.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
             this.txtSelectDate.Text = "";
-            //戻り値を受け取るコントロールにクライアントスクリプトを追加
-            CloseAndSetResultOpner();
 
         }
 
@@ -33,13 +31,14 @@ namespace JobSeekerMatching
             }
             else
             {
-                sdate = this.Calendar1.SelectedDate.ToString();
-                // Keeps the first ten characters, which is the date part only for formats like
-                // 2024/01/05 followed by a time; other culture formats would cut differently.
+                sdate = this.Calendar1.SelectedDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
+                // The fixed yyyy/MM/dd format is ten characters whatever the server's culture.
                 sdate = sdate.Substring(0, 10);
             }
 
             this.txtSelectDate.Text = sdate;
+            //戻り値を受け取るコントロールにクライアントスクリプトを追加
+            CloseAndSetResultOpner();
 
         }
 
@@ -55,8 +54,8 @@ namespace JobSeekerMatching
             sbScript.Append("window.returnValue = " + this.txtSelectDate.ClientID + ".value;");
             sbScript.Append("window.close();");
 
-            // Webカレンダー コントロールにスクリプトを登録
-            Calendar1.Attributes["onclick"] = sbScript.ToString();
+            // 選択した日付が入ったページの読み込み時に動くようにスクリプトを登録
+            ClientScript.RegisterStartupScript(this.GetType(), "CloseAndSetResultOpner", sbScript.ToString(), true);
         }
     }
 }

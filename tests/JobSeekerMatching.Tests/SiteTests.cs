@@ -173,10 +173,11 @@ public class SiteTests
     {
         var browser = new Browser();
         browser.Login("sakura", "sakura123");
+        const string closeScript = "window.returnValue = txtSelectDate.value;window.close();";
         var html = browser.Get("dialog_calender.aspx");
-        // Calendar1.Attributes の onclick はビューステートに載る (Mono の Calendar は Attributes を描画しない)
-        string viewState = Regex.Match(html, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
-        Assert.Contains("window.returnValue = txtSelectDate.value;window.close();", Encoding.UTF8.GetString(Convert.FromBase64String(viewState)));
+        // 月の移動 (引数 V+日数) では値を返して閉じるスクリプトは動かない
+        string month = Regex.Match(html, "__doPostBack\\('Calendar1','(V\\d+)'\\)").Groups[1].Value;
+        Assert.DoesNotContain(closeScript, browser.Post(("__EVENTTARGET", "Calendar1"), ("__EVENTARGUMENT", month)));
 
         // 日の選択は 2000/01/01 からの日数を引数にしたポストバック
         string day = Regex.Match(html, "__doPostBack\\('Calendar1','(\\d+)'\\)").Groups[1].Value;
@@ -184,6 +185,8 @@ public class SiteTests
 
         string expected = new DateTime(2000, 1, 1).AddDays(int.Parse(day)).ToString("yyyy/MM/dd");
         Assert.Matches("name=\"txtSelectDate\" value=\"" + expected + "\"|value=\"" + expected + "\"[^>]*name=\"txtSelectDate\"", html);
+        // 日付が入ったページの読み込み時に、値を親画面に返して閉じる
+        Assert.Matches("<script[^>]*>\\s*(//<!\\[CDATA\\[)?\\s*" + Regex.Escape(closeScript), html);
     }
 
     [Fact]
