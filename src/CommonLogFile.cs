@@ -34,17 +34,17 @@ namespace JobSeekerMatching
             //Shift_JISにしないと文字化けする
             Encoding enc = Encoding.GetEncoding("Shift_JIS");
 
-            //追加書込み,Shift-JISで書き込むために,Encを指定
-            StreamWriter sw = new StreamWriter(FilePath, true, enc);
+            //追加書込み,Shift-JISで書き込むために,Encを指定 (書込みが例外になってもusingで閉じる)
+            using (StreamWriter sw = new StreamWriter(FilePath, true, enc))
+            {
+                //テキストを書いて,改行
+                sw.WriteLine(DateTime.Now.ToString());
+                sw.WriteLine(message);
+                sw.WriteLine("");
+                sw.WriteLine("");
 
-            //テキストを書いて,改行
-            sw.WriteLine(DateTime.Now.ToString());
-            sw.WriteLine(message);
-            sw.WriteLine("");
-            sw.WriteLine("");
-
-            // Close is skipped if a write throws, leaving the file handle open until finalization.
-            sw.Close();
+                sw.Close();
+            }
         }
     }
 }
