@@ -78,6 +78,7 @@ namespace JobSeekerMatching
                 string sConnect = bitC.getSqlConnectingString();
                 if (sConnect.Equals(""))
                 {
+                    ErrorMessage = bitC.ErrorMessage;
                     return -1;
                 }
 

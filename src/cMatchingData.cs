@@ -211,10 +211,10 @@ namespace JobSeekerMatching
 
                 //共通利用クラスよりDB接続文字列を取得する
                 String strConnectingString = clsCommon.getSqlConnectingString();
-                // An empty connection string returns false without a message, so ErrorMessage
-                // stays blank.
+                // An empty connection string returns false with Common's reason in ErrorMessage.
                 if (strConnectingString.Equals(""))
                 {
+                    ErrorMessage = clsCommon.ErrorMessage;
                     return false;
                 }
 

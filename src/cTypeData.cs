@@ -124,6 +124,7 @@ namespace JobSeekerMatching
                 // connection is attempted.
                 if (ConnectionStringSt.Equals(""))
                 {
+                    this.ErrorMessage = bCommon.ErrorMessage;
                     return false;
                 }
 
