@@ -58,22 +58,22 @@ namespace JobSeekerMatching
         private bool ComboListSet()
         {
             ListItem itemcol = null;
-            cTypeData syachi = null;
+            cTypeData typeData = null;
 
             try
             {
-                syachi = new cTypeData();
+                typeData = new cTypeData();
                 drpTypeList.Items.Clear();
                 // The blank first entry is index 0, which ChkInputIdType treats as "no type
                 // chosen"; real types start at index 1.
                 drpTypeList.Items.Add("");
                 // Type names and numbers are read in parallel by the same index, so both lists
                 // must hold at least Count entries.
-                for (int n = 0; n <= syachi.Count - 1; n++)
+                for (int n = 0; n <= typeData.Count - 1; n++)
                 {
                     itemcol = new ListItem();
-                    itemcol.Text = syachi.lstType.TypeName[n];
-                    itemcol.Value = syachi.lstType.TypeNo[n].ToString();
+                    itemcol.Text = typeData.lstType.TypeName[n];
+                    itemcol.Value = typeData.lstType.TypeNo[n].ToString();
                     drpTypeList.Items.Add(itemcol);
                 }
 
@@ -96,10 +96,10 @@ namespace JobSeekerMatching
 
                 // The type data object is disposed on every path, including after an exception,
                 // once the items have been copied into the list.
-                if (syachi != null)
+                if (typeData != null)
                 {
-                    syachi.Dispose();
-                    syachi = null;
+                    typeData.Dispose();
+                    typeData = null;
                 }
             }
         }
@@ -337,7 +337,7 @@ namespace JobSeekerMatching
         /// ----------------------------------------------------------------
         private bool MatchingType(List<int> seekerType,ref string sHyouka, ref List<string> Comment)
         {
-            cMatchingData MatchingType = null;
+            cMatchingData matchingData = null;
             cMatching matching = null;
             cJudgeType judge = null;
 
@@ -346,7 +346,7 @@ namespace JobSeekerMatching
                 //
                 // 診断対象タイプ取得
                 //
-                MatchingType = new cMatchingData();
+                matchingData = new cMatchingData();
                 matching = new cMatching();
                 judge = new cJudgeType();
                 int iResult;
@@ -367,9 +367,9 @@ namespace JobSeekerMatching
                 }
                 // The judge reuses the same matching data object that is handed to matching below,
                 // so both work from one source.
-                judge.lstType = MatchingType.lstType;
-                judge.lstNature = MatchingType.lstNature;
-                judge.listNatureP = MatchingType.lstNatureP;
+                judge.lstType = matchingData.lstType;
+                judge.lstNature = matchingData.lstNature;
+                judge.listNatureP = matchingData.lstNatureP;
 
                 if (judge.JudgeType() == false)
                 {
@@ -380,7 +380,7 @@ namespace JobSeekerMatching
                 //
                 // マッチング処理
                 //
-                matching.clsMatchingData = MatchingType;
+                matching.clsMatchingData = matchingData;
                 // The company-side types and their priorities come from JudgeType, so that call
                 // must finish first.
                 matching.listTypeCompany = judge.listJudgeType;
@@ -440,10 +440,10 @@ namespace JobSeekerMatching
             {
                 // All three helper objects are disposed in the finally block so they are released
                 // on every return and on exceptions.
-                if (MatchingType != null)
+                if (matchingData != null)
                 {
-                    MatchingType.Dispose();
-                    MatchingType = null;
+                    matchingData.Dispose();
+                    matchingData = null;
                 }
                 if (matching != null)
                 {
