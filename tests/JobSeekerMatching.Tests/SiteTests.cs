@@ -61,7 +61,7 @@ public class SiteTests
     static string Text(string html, string id) => Regex.Match(html, "<span id=\"" + id + "\"[^>]*>(.*?)</span>", RegexOptions.Singleline).Groups[1].Value;
 
     [Fact]
-    public void J1_the_site_serves_its_login_page()
+    public void the_site_serves_its_login_page()
     {
         var html = new Browser().Get("Login.aspx");
 
@@ -70,7 +70,7 @@ public class SiteTests
     }
 
     [Fact]
-    public void J2_a_right_login_lands_on_the_matching_list()
+    public void a_right_login_lands_on_the_matching_list()
     {
         var browser = new Browser();
         var html = browser.Login("sakura", "sakura123");
@@ -80,7 +80,7 @@ public class SiteTests
     }
 
     [Fact]
-    public void J2_a_wrong_login_shows_its_alert()
+    public void a_wrong_login_shows_its_alert()
     {
         var browser = new Browser();
         Assert.Equal("ログインIDとパスワードが未入力です。", Alert(browser.Login("", "")));
@@ -94,7 +94,7 @@ public class SiteTests
     }
 
     [Fact]
-    public void J3_a_page_opened_with_a_new_session_returns_to_the_login()
+    public void a_page_opened_with_a_new_session_returns_to_the_login()
     {
         var browser = new Browser();
         var html = browser.Get("MatchingList.aspx");
@@ -104,7 +104,7 @@ public class SiteTests
     }
 
     [Fact]
-    public void J4_the_type_list_holds_a_blank_entry_and_every_type()
+    public void the_type_list_holds_a_blank_entry_and_every_type()
     {
         var html = new Browser().Login("sakura", "sakura123");
         var options = Regex.Matches(html, "<option[^>]*value=\"([^\"]*)\">([^<]*)</option>").Cast<Match>().ToList();
@@ -115,7 +115,7 @@ public class SiteTests
     }
 
     [Fact]
-    public void J5_judging_by_type_shows_the_grade_comments_and_lists()
+    public void judging_by_type_shows_the_grade_comments_and_lists()
     {
         var browser = new Browser();
         browser.Login("sakura", "sakura123");
@@ -129,7 +129,7 @@ public class SiteTests
     }
 
     [Fact]
-    public void J5_judging_stops_on_an_input_error()
+    public void judging_stops_on_an_input_error()
     {
         var browser = new Browser();
         browser.Login("sakura", "sakura123");
@@ -142,7 +142,7 @@ public class SiteTests
     }
 
     [Fact]
-    public void J6_judging_by_job_seeker_ID_uses_that_job_seekers_types()
+    public void judging_by_job_seeker_ID_uses_that_job_seekers_types()
     {
         var browser = new Browser();
         browser.Login("sakura", "sakura123");
@@ -157,7 +157,7 @@ public class SiteTests
     }
 
     [Fact]
-    public void J7_the_grade_dialog_shows_the_grade_and_two_comment_lines()
+    public void the_grade_dialog_shows_the_grade_and_two_comment_lines()
     {
         var browser = new Browser();
         browser.Login("sakura", "sakura123");
@@ -169,7 +169,7 @@ public class SiteTests
     }
 
     [Fact]
-    public void J8_the_calendar_dialog_puts_the_chosen_day_in_the_text_box()
+    public void the_calendar_dialog_puts_the_chosen_day_in_the_text_box()
     {
         var browser = new Browser();
         browser.Login("sakura", "sakura123");
@@ -190,7 +190,7 @@ public class SiteTests
     }
 
     [Fact]
-    public void J9_an_error_is_appended_to_the_log_file_in_Shift_JIS()
+    public void an_error_is_appended_to_the_log_file_in_Shift_JIS()
     {
         string path = ConfigurationManager.AppSettings["LogFilePath"];
         long before = File.Exists(path) ? new FileInfo(path).Length : 0;
